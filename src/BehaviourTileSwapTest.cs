@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BehaviourTileSwapTest : StateMachineBehaviour
+{
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        GameObject.Find("GameManager").GetComponent<TileSwap>().SwapOutAdd();
+    }
+}

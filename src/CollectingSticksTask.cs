@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CollectingSticksTask : CollectingTask
+{
+    /// <summary>
+    /// Task number 1, 30 duration units, yields sticks with final argument 2.
+    /// </summary>
+    public CollectingSticksTask(Main.Player player, People people) : base(player, people, 1, 30, "collecting sticks", Inventory.CollectableItems.Sticks, 2)
+    {
+
+    }
+}
