@@ -4,6 +4,6 @@ public class BehaviourTileSwapTest : StateMachineBehaviour
 {
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        GameObject.Find("GameManager").GetComponent<TileSwap>().SwapOutAdd();
+        GameObject.Find("Game Manager").GetComponent<Main>().SwapTilesOutBehaviour();
     }
 }

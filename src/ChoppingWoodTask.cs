@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Firebase.Database;
-using Inventory;
-using Main;
+using static Inventory;
+using static Main;
 using UnityEngine;
 
 /// <summary>
@@ -31,9 +31,9 @@ public class ChoppingWoodTask : Task
         // A vertical capsule from y -5 to 5 at the tile centre with radius spaceMultiplier. Only
         // colliders on the layers in mask 8192 are returned.
         Collider[] hitColliders = Physics.OverlapCapsule(
-            new Vector3(GetPeople().peoplexPos * Main.Main.spaceMultiplier, -5, GetPeople().peopleyPos * Main.Main.spaceMultiplier),
-            new Vector3(GetPeople().peoplexPos * Main.Main.spaceMultiplier, 5, GetPeople().peopleyPos * Main.Main.spaceMultiplier),
-            Main.Main.spaceMultiplier, 8192);
+            new Vector3(GetPeople().peoplexPos * Main.spaceMultiplier, -5, GetPeople().peopleyPos * Main.spaceMultiplier),
+            new Vector3(GetPeople().peoplexPos * Main.spaceMultiplier, 5, GetPeople().peopleyPos * Main.spaceMultiplier),
+            Main.spaceMultiplier, 8192);
 
         //getting all terrain tiles in range
         List<Collider> terrainTiles = new List<Collider>();
@@ -45,7 +45,7 @@ public class ChoppingWoodTask : Task
                 // containing "Tile" in a different format makes Convert throw.
                 int xPos = System.Convert.ToInt32(tileCollider.name.Substring(tileCollider.name.IndexOf("_") + 1, tileCollider.name.IndexOf("|") - tileCollider.name.IndexOf("_") - 1));
                 int yPos = System.Convert.ToInt32(tileCollider.name.Substring(tileCollider.name.IndexOf("|") + 1, tileCollider.name.Length - tileCollider.name.IndexOf("|") - 1));
-                Tile data = Main.Main.GetDataFromFile(xPos, yPos);
+                Tile data = Main.GetDataFromFile(xPos, yPos);
                 if (data.tileType == 10 || data.tileType == 18)
                 {
                     // Only unbuilt tiles of type 10 or 18 that no other person holds are
@@ -60,15 +60,15 @@ public class ChoppingWoodTask : Task
 
 
         //checking if the trees has been cut down
-        int felledTrees = Main.Main.felledTreesByPerson[GetPeople().personId - 1];
-        bool newTask = Main.Main.NewTask[GetPeople().personId - 1];
+        int felledTrees = Main.felledTreesByPerson[GetPeople().personId - 1];
+        bool newTask = Main.NewTask[GetPeople().personId - 1];
         // A new task fells up to three trees; a resumed one fells at most one. felledTreesByPerson
         // is the counter, and nothing is felled when no candidate is found.
         if (terrainTiles.Count >= 1 && ((newTask && felledTrees < 3) || (!newTask && felledTrees < 1)))
         {
             int newXPos, newYPos;
             Tile tileData;
-            if (Main.Main.NewTask[GetPeople().personId - 1])
+            if (Main.NewTask[GetPeople().personId - 1])
             {
                 Collider tileCollider = terrainTiles[Random.Range(0, terrainTiles.Count)];
                 newXPos = System.Convert.ToInt32(tileCollider.name.Substring(tileCollider.name.IndexOf("_") + 1, tileCollider.name.IndexOf("|") - tileCollider.name.IndexOf("_") - 1));
@@ -88,7 +88,7 @@ public class ChoppingWoodTask : Task
             // Must come after MoveTo, which sets the text to "walking".
             GetTaskViewer().GetComponent<WorkingTimeViewer>().taskName.text = "searching for a tree";
 
-            tileData = Main.Main.GetDataFromFile(newXPos, newYPos);
+            tileData = Main.GetDataFromFile(newXPos, newYPos);
             int newTileType = tileData.tileType;
             int newTileBuild = 1;
             int newInfo = tileData.info;
@@ -114,14 +114,14 @@ public class ChoppingWoodTask : Task
             }
 
             //setting the path
-            Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTilexPos").SetValueAsync(newXPos);
-            Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTileyPos").SetValueAsync(newYPos);
+            Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTilexPos").SetValueAsync(newXPos);
+            Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTileyPos").SetValueAsync(newYPos);
 
 
             //setting the new tile values
-            Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("newTileType").SetValueAsync(tileData.tileType);
-            Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("newTileBuild").SetValueAsync(newTileBuild);
-            Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("info").SetValueAsync(newInfo);
+            Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("newTileType").SetValueAsync(tileData.tileType);
+            Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("newTileBuild").SetValueAsync(newTileBuild);
+            Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("info").SetValueAsync(newInfo);
             
             //occupying the new tile
             main.occupiedTiles.Add(newXPos + "|" + newYPos);
@@ -149,8 +149,8 @@ public class ChoppingWoodTask : Task
         Debug.Log("chopped tree");
         MoveTo(GetPeople().peoplexPos, GetPeople().peopleyPos, ReturnedToStartOfNextTile);
         // This count is what ends the loop in NextTileStart.
-        Main.Main.felledTreesByPerson[GetPeople().personId - 1]++;
-        Tile tileData = Main.Main.GetDataFromFile(GetPeople().nextTilexPos, GetPeople().nextTileyPos);
+        Main.felledTreesByPerson[GetPeople().personId - 1]++;
+        Tile tileData = Main.GetDataFromFile(GetPeople().nextTilexPos, GetPeople().nextTileyPos);
         // The tree's current rotation is kept. Only type, build and info come from the values
         // saved when the tree was chosen.
         main.FastSwapping(GetPeople().nextTilexPos, GetPeople().nextTileyPos, GetPeople().newTileType, GetPeople().newTileBuild, tileData.rotation, GetPeople().info);
@@ -160,8 +160,8 @@ public class ChoppingWoodTask : Task
     {
         //next tile next task
         main.AddItemToInventory(InventoryType.Lumberjack, CollectableItems.WoodLogs, 2, GetPeople().peoplexPos, GetPeople().peopleyPos);
-        Main.Main.sideMenu.UpdateSideMenu();
-        Main.Main.notification.SendNotification(NotificationController.NotificationType.Note, "One of your citizens gathered 2 wood logs");
+        Main.sideMenu.UpdateSideMenu();
+        Main.notification.SendNotification(NotificationController.NotificationType.Note, "One of your citizens gathered 2 wood logs");
         // Loops back into the search. The loop ends when the count limit is reached or no
         // candidate tile remains.
         NextTileStart();
@@ -184,8 +184,8 @@ public class ChoppingWoodTask : Task
         //next tile next task
         GetPerson().SetActive(false);
         GetTaskViewer().gameObject.SetActive(false);
-        Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("working").SetValueAsync(false);
-        Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("taskNumber").SetValueAsync(0);
+        Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("working").SetValueAsync(false);
+        Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("taskNumber").SetValueAsync(0);
 
 
         People firstTemp = GetPeople();

@@ -1,5 +1,5 @@
-using Inventory;
-using Main;
+using static Inventory;
+using static Main;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -48,6 +48,6 @@ public class CollectingTask : Task
         // Items are added only once the person has reached the return point and the task state has
         // been reset.
         main.AddItemToInventory(InventoryType.Campfire, collectedItem, itemAmount);
-        Main.Main.notification.SendNotification(NotificationController.NotificationType.Note, "One of your citizens gathered " + itemAmount + " " + collectedItem);
+        Main.notification.SendNotification(NotificationController.NotificationType.Note, "One of your citizens gathered " + itemAmount + " " + collectedItem);
     }
 }

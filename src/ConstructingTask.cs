@@ -1,4 +1,4 @@
-using Main;
+using static Main;
 using UnityEngine;
 
 public class ConstructingTask : Task
@@ -28,12 +28,12 @@ public class ConstructingTask : Task
     private void StartWorking()
     {
         //sets the tile to the constructed tile if it is different
-        Tile currentData = Main.Main.GetDataFromFile(GetPeople().peoplexPos, GetPeople().peopleyPos);
+        Tile currentData = Main.GetDataFromFile(GetPeople().peoplexPos, GetPeople().peopleyPos);
         // After a pause the tile already holds the target type and build, so the random rotation
         // (0 to 3) and info index are not rolled again on resume.
         if (currentData.tileType != tileType || currentData.buildType != tileBuild)
         {
-            main.FastSwapping(GetPeople().peoplexPos, GetPeople().peopleyPos, tileType, tileBuild, Random.Range(0, 4), Random.Range(0, Main.Main.infoDataList[tileType].Count));
+            main.FastSwapping(GetPeople().peoplexPos, GetPeople().peopleyPos, tileType, tileBuild, Random.Range(0, 4), Random.Range(0, Main.infoDataList[tileType].Count));
         }
         StartTimer(taskTime, taskName, FinishedWorking);
     }

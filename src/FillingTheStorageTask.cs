@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using Firebase.Database;
-using Inventory;
-using Main;
+using static Inventory;
+using static Main;
 using UnityEngine;
 
 /// <summary>
@@ -34,7 +34,7 @@ public class FillingTheStorageTask : Task
     {
         StartSetUp();
         // Read after StartSetUp; when false, only one trip is made.
-        newTask = Main.Main.NewTask[GetPeople().personId - 1];
+        newTask = Main.NewTask[GetPeople().personId - 1];
 
 
         //get all production tiles
@@ -50,7 +50,7 @@ public class FillingTheStorageTask : Task
         {
             // With no production tile, the person walks straight from the campfire spawn to the
             // return point.
-            Main.Main.notification.SendNotification(NotificationController.NotificationType.Error, "There are no production tiles in range to the storage connected via a path");
+            Main.notification.SendNotification(NotificationController.NotificationType.Error, "There are no production tiles in range to the storage connected via a path");
             FinishedNextTileMode();
         }
     }
@@ -66,7 +66,7 @@ public class FillingTheStorageTask : Task
                 Debug.Log("tile pos: " + prodTile.x + "|" + prodTile.y);
                 // The key must follow "Lumberjack" + "x|y". The log count is read once at task
                 // start, so logs added later are not carried by this task.
-                int amountItems = ((LumberjackInventory)Main.Main.lumberjackInformationStorage["Lumberjack" + prodTile.x + "|" + prodTile.y]).WoodLogs;
+                int amountItems = ((LumberjackInventory)Main.lumberjackInformationStorage["Lumberjack" + prodTile.x + "|" + prodTile.y]).WoodLogs;
                 // Splits the count into loads; e.g. 5 logs give loads of 2, 2 and 1, while 0 or
                 // fewer give none.
                 while (amountItems > 0)
@@ -112,12 +112,12 @@ public class FillingTheStorageTask : Task
                 MoveToWayPoint(pathToProductionTile, StartWorkingOnNextTile);
 
                 //setting the path
-                Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTilexPos").SetValueAsync(nextTileCoords.x);
-                Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTileyPos").SetValueAsync(nextTileCoords.y);
+                Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTilexPos").SetValueAsync(nextTileCoords.x);
+                Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTileyPos").SetValueAsync(nextTileCoords.y);
 
                 //setting the produciton tile information
-                Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("itemType").SetValueAsync(((int)detail.itemType));
-                Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("itemAmount").SetValueAsync(detail.itemAmount);
+                Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("itemType").SetValueAsync(((int)detail.itemType));
+                Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("itemAmount").SetValueAsync(detail.itemAmount);
 
                 //occupying the tile
                 main.occupiedTiles.Add(nextTileCoords.x + "|" + nextTileCoords.y);
@@ -161,7 +161,7 @@ public class FillingTheStorageTask : Task
     {
         //transport from production tile to storage
         main.AddItemToInventory(InventoryType.Campfire, CollectableItems.WoodLogs, GetPeople().itemAmount);
-        Main.Main.sideMenu.UpdateSideMenu();
+        Main.sideMenu.UpdateSideMenu();
 
 
         NextTileStart();
@@ -178,8 +178,8 @@ public class FillingTheStorageTask : Task
     {
         GetPerson().SetActive(false);
         GetTaskViewer().gameObject.SetActive(false);
-        Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("working").SetValueAsync(false);
-        Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("taskNumber").SetValueAsync(0);
+        Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("working").SetValueAsync(false);
+        Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("taskNumber").SetValueAsync(0);
 
 
         People firstTemp = GetPeople();

@@ -55,6 +55,10 @@ public class SwitchScene : MonoBehaviour
         public int MinY { get; set; }
         public int Berries { get; set; }
         public int Sticks { get; set; }
+        public int Leaves { get; set; }
+        public int Mushrooms { get; set; }
+        public int Apples { get; set; }
+        public int WoodLogs { get; set; }
         public string PlayerName { get; set; }
     }
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Firebase.Database;
 using UnityEngine;
 using UnityEngine.AI;
-using Main;
+using static Main;
 
 /// <summary>
 /// Base for every citizen job. A task walks its person to a tile, runs a timer that can resume
@@ -20,7 +20,7 @@ public abstract class Task
     /// Shared by all tasks and looked up only once, by the object name "Game Manager". If that
     /// object is renamed or inactive, Find returns null and GetComponent throws.
     /// </summary>
-    protected static Main.Main main;
+    protected static Main main;
 
     public abstract void StartTask();
 
@@ -41,7 +41,7 @@ public abstract class Task
         //loading the script of main to the task 
         if (main == null)
         {
-            main = GameObject.Find("Game Manager").GetComponent<Main.Main>();
+            main = GameObject.Find("Game Manager").GetComponent<Main>();
         }
     }
 
@@ -81,7 +81,7 @@ public abstract class Task
         // All state changes go through here so the side menu is refreshed together with the stored
         // person data.
         this.people = people;
-        Main.Main.sideMenu.PeopleInformationDropdownChanged();
+        Main.sideMenu.PeopleInformationDropdownChanged();
     }
 
     //returns the player struct
@@ -96,7 +96,7 @@ public abstract class Task
         taskViewer.taskName.text = "walking";
         // Grid coordinates are scaled by spaceMultiplier into world space. The float overload
         // below takes world x/z unchanged, so world positions passed here would be scaled twice.
-        person.GetComponent<NavMeshController>().MoveNavMeshAgent(x * Main.Main.spaceMultiplier, y * Main.Main.spaceMultiplier, nextFunction);
+        person.GetComponent<NavMeshController>().MoveNavMeshAgent(x * Main.spaceMultiplier, y * Main.spaceMultiplier, nextFunction);
     }
 
     //moving a task person to a tile using a normal function using floats
@@ -125,7 +125,7 @@ public abstract class Task
         //setting the person so the task be saved after pausing
         People temp = new People(true, people.startedWorking, people.peoplexPos, people.peopleyPos, people.taskNumber, people.newTileType, people.rotation, people.newTileBuild, people.info, people.personId, people.nextTilexPos, people.nextTileyPos, people.itemType, people.itemAmount, people.name, people.male);
         string personInformation = JsonUtility.ToJson(temp);
-        Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + people.personId).SetRawJsonValueAsync(personInformation);
+        Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + people.personId).SetRawJsonValueAsync(personInformation);
         SetPeople(temp);
 
 
@@ -147,7 +147,7 @@ public abstract class Task
         taskViewer.timer = time;
 
         //has the task already been started before the pause
-        if (Main.Main.NewTask[people.personId - 1] == false && people.startedWorking == true)
+        if (Main.NewTask[people.personId - 1] == false && people.startedWorking == true)
         {
             //adding one second to prevent a small bug with returning to the origin 
             if (time > 1)
@@ -173,7 +173,7 @@ public abstract class Task
             SetPeople(temp);
             // Only startedWorking is written here; the rest of the record was written in
             // StartSetUp.
-            Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + people.personId).Child("startedWorking").SetValueAsync(true);
+            Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + people.personId).Child("startedWorking").SetValueAsync(true);
         }
         // Both flags are cleared on every branch, after the start or finish callback has been
         // called.
@@ -198,9 +198,9 @@ public abstract class Task
         player.TaskViewer.SetActive(false);
         // taskNumber 0 marks an idle person. The three fields are sent as separate writes, none
         // awaited.
-        Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("working").SetValueAsync(false);
-        Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("startedWorking").SetValueAsync(false);
-        Main.Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("taskNumber").SetValueAsync(0);
+        Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("working").SetValueAsync(false);
+        Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("startedWorking").SetValueAsync(false);
+        Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("taskNumber").SetValueAsync(0);
 
 
         People temp = new People(false, false, people.peoplexPos, people.peopleyPos, 0, people.newTileType, people.rotation, people.newTileBuild, people.info, people.personId, people.nextTilexPos, people.nextTileyPos, people.itemType, people.itemAmount, people.name, people.male);
