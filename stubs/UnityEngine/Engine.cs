@@ -18,6 +18,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
         private static readonly FrameContext context = new FrameContext();
         internal static string pendingScene;
+        private static bool building;
         internal static string activeScene = "";
 
         /// <summary>Registers the code that builds a scene's objects, run when that scene is loaded.</summary>
@@ -80,13 +81,24 @@ namespace UnityEngine
             pendingScene = null;
             foreach (GameObject g in GameObject.all.ToList()) Object.Destroy(g);
             activeScene = name;
-            if (sceneBuilders.TryGetValue(name, out Action builder)) builder();
-            else Debug.Log("scene " + name + " is not part of this build");
+            if (!sceneBuilders.TryGetValue(name, out Action builder))
+            {
+                Debug.Log("scene " + name + " is not part of this build");
+                return;
+            }
+            // As with a scene asset, every object exists and is set up before the first Awake.
+            building = true;
+            try { builder(); }
+            finally { building = false; }
+            foreach (GameObject g in GameObject.all.Where(g => g.transform.parent == null).ToList()) Wake(g);
         }
+
+        /// <summary>Every object active in the scene.</summary>
+        public static List<GameObject> ActiveObjects() { return GameObject.all.Where(g => g.activeInHierarchy).ToList(); }
 
         private static List<MonoBehaviour> Running()
         {
-            return GameObject.all.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            return ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
         }
 
         private static bool IsRunning(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
@@ -108,7 +120,7 @@ namespace UnityEngine
         // Awake for every script of an active hierarchy that has not had it yet.
         internal static void Wake(GameObject root)
         {
-            if (!root.activeInHierarchy) return;
+            if (building || !root.activeInHierarchy) return;
             foreach (MonoBehaviour b in root.components.OfType<MonoBehaviour>().ToList())
             {
                 if (b.awoken) continue;

@@ -244,17 +244,9 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
-        public Quaternion rotation
-        {
-            get { return parent == null ? localRotation : parent.rotation * localRotation; }
-            set { localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value; }
-        }
-
-        public Vector3 position
-        {
-            get { return parent == null ? localPosition : parent.position + parent.rotation * Vector3.Scale(parent.localScale, localPosition); }
-            set { localPosition = parent == null ? value : Vector3.Scale(Quaternion.Inverse(parent.rotation) * (value - parent.position), new Vector3(1 / parent.localScale.x, 1 / parent.localScale.y, 1 / parent.localScale.z)); }
-        }
+        // Nothing is drawn: each object keeps its own position and rotation, whatever its parent.
+        public Vector3 position { get { return localPosition; } set { localPosition = value; } }
+        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }

@@ -65,7 +65,18 @@ namespace UnityEngine.UI
 
     public class InputField : MonoBehaviour
     {
-        public string text = "";
+        public Text textComponent;
+        private string content = "";
+
+        public string text
+        {
+            get { return content; }
+            set
+            {
+                content = value;
+                if (textComponent != null) textComponent.text = value;
+            }
+        }
     }
 
     public class LayoutElement : MonoBehaviour
