@@ -28,7 +28,6 @@ namespace UnityEngine
         public static GameObject MakePrefab(GameObject root)
         {
             root.asset = true;
-            foreach (Transform child in root.transform) MakePrefab(child.gameObject).asset = false;
             return root;
         }
 

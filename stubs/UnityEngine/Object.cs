@@ -181,9 +181,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) { return all.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
-
-        /// <summary>Host-only: every active object that matches.</summary>
-        public static List<GameObject> FindAll(Func<GameObject, bool> match) { return all.Where(g => g.activeInHierarchy && match(g)).ToList(); }
     }
 
     public class Component : Object

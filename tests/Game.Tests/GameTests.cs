@@ -28,7 +28,7 @@ public class GameTests
         Do("press Restart");
         Do("press Play");
         Wait(0.3f);
-        Assert.Equal(48, GameObject.FindAll(g => g.name.StartsWith("Tile_")).Count);
+        Assert.Equal(48, Engine.ActiveObjects().Where(g => g.name.StartsWith("Tile_")).Count());
         Assert.Equal((int)Main.TileType.Water, Data(0, 0).tileType);
         Assert.Single(Manager.players);
         Assert.Equal(48, ((JObject)Saved("tileData")).Count);

@@ -162,7 +162,7 @@ public class SceneTests
         Assert.True(Highlighted(2, 3));
         Assert.Equal("ProductionTileSelection", Tile(0, 2).GetComponent<MeshRenderer>().material.name);
         Do("click 790 590");
-        Assert.Empty(GameObject.FindAll(g => g.name.StartsWith("Tile_") && g.GetComponent<MeshRenderer>().enabled));
+        Assert.Empty(Engine.ActiveObjects().Where(g => g.name.StartsWith("Tile_") && g.GetComponent<MeshRenderer>().enabled));
     }
 
     [Fact]

@@ -12,7 +12,7 @@ public class SideMenuTests
     public void TaskButtonsShowTheirTask()
     {
         Game(Map);
-        var buttons = GameObject.FindAll(g => g.name == "TaskButton").Select(g => g.GetComponent<ButtonControl>()).ToList();
+        var buttons = Engine.ActiveObjects().Where(g => g.name == "TaskButton").Select(g => g.GetComponent<ButtonControl>()).ToList();
         Assert.Equal(new[] { "collect sticks", "collect berries", "chop wood", "collect leaves", "collect mushrooms", "collect apples", "fill the storage" }, buttons.Select(b => b.buttonText.text));
         Assert.Equal(new[] { 1, 2, 4, 5, 6, 7, 8 }, buttons.Select(b => b.taskNumber));
         Assert.Equal("3", buttons[1].rewardAmount.text);
