@@ -43,7 +43,7 @@ namespace UnityEngine
             {
                 if (c.owner.gameObject.activeInHierarchy && Time.time >= c.waitUntil) Step(c);
             }
-            foreach (Animator a in GameObject.all.ToList().SelectMany(g => g.components.OfType<Animator>()).ToList())
+            foreach (Animator a in ActiveObjects().SelectMany(g => g.components.OfType<Animator>()).ToList())
             {
                 if (a.enabled && a.gameObject.activeInHierarchy) a.Advance(deltaTime);
             }

@@ -69,7 +69,7 @@ namespace UnityEngine
     {
         private static IEnumerable<BoxCollider> Boxes()
         {
-            return GameObject.all.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>());
+            return Engine.ActiveObjects().SelectMany(g => g.components.OfType<BoxCollider>());
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit)
