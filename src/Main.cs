@@ -428,6 +428,11 @@ public class Main : MonoBehaviour
         Tile tile = new Tile(x, y, tileType, buildType, rotation, info);
         tiles[tileName] = tile;
         reference.Child("users").Child(User.UserId).Child("tileData").Child(tileName).SetRawJsonValueAsync(JsonUtility.ToJson(tile));
+        if (tileType == (int)TileType.Lumberjack)
+        {
+            //a new lumberjack starts with its empty storage
+            ChangeLumberjackInventory(x, y, 0);
+        }
         currentlySwappingTileNames.Add(tileName);
         swapOutTiles.Enqueue(tileName);
         GameObject.Find("Tile_" + tileName).transform.GetChild(0).GetComponent<Animator>().Play("TileSwapOut");

@@ -143,6 +143,21 @@ public class GameTests
         Assert.Equal(0, Manager.busyPeople);
     }
 
+    [Fact]
+    public void FillingTheStorageFromANewLumberjackFindsNothingToCarry()
+    {
+        Game(new[] { "SG" }, "\"sticks\":4,\"leaves\":2");
+        Click(1, 0);
+        Do("choose BuildDropdown 6");
+        Do("press BuildButton");
+        Wait(185);
+        Assert.Equal(0, (int)Saved("lumberjackStorage/Lumberjack1|0/WoodLogs"));
+        StartTask(0, 0, "fill the storage");
+        Wait(2);
+        Assert.Equal(0, Manager.busyPeople);
+        Assert.Equal(0, Count(CollectableItems.WoodLogs));
+    }
+
     private static void Trade(string direction, string amount, int y = 0)
     {
         Click(0, y);
