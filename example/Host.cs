@@ -12,6 +12,9 @@ public static class Host
 {
     public const float FrameTime = 0.1f;
 
+    // Where the fingers of the last touch line were.
+    private static Vector2[] fingers = new Vector2[0];
+
     /// <summary>Sets the engine up for one run: data folders, the local user and the scenes.</summary>
     public static void Start(string dataFolder)
     {
@@ -42,6 +45,14 @@ public static class Host
             case "click":
                 Input.PressMouse(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
                 break;
+            case "touch":
+                float[] points = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+                Input.touches = Enumerable.Range(0, points.Length / 2).Select(i => new Vector2(points[2 * i], points[2 * i + 1]))
+                    .Select((p, i) => new Touch { position = p, deltaPosition = i < fingers.Length ? p - fingers[i] : new Vector2(0, 0), phase = TouchPhase.Moved }).ToArray();
+                fingers = Input.touches.Select(t => t.position).ToArray();
+                Engine.RunFrame(FrameTime);
+                Input.touches = new Touch[0];
+                return true;
             case "press":
                 Button button = Find(words[1]).GetComponent<Button>();
                 if (button.interactable) button.onClick.Invoke();

@@ -201,28 +201,23 @@ public class SceneTests
         Assert.Null(GameObject.Find("InputPanel"));
     }
 
-    private static void Touches(params (float x, float y, float dx, float dy)[] fingers)
-    {
-        Input.touches = fingers.Select(f => new Touch { position = new Vector2(f.x, f.y), deltaPosition = new Vector2(f.dx, f.dy), phase = TouchPhase.Moved }).ToArray();
-        Engine.RunFrame(0.1f);
-    }
-
     [Fact]
     public void TouchesPanZoomAndTurn()
     {
         Game(new[] { "GG" });
         Transform camera = GameObject.Find("Main Camera").transform, floor = GameObject.Find("Floor").transform;
-        Touches((400, 300, 0, 0));
-        Touches((300, 300, -100, 0));
+        Do("touch 400 300");
+        Do("touch 300 300");
         Assert.Equal(9, camera.position.x, 3);
-        Touches();
-        Touches((300, 300, 0, 0), (500, 300, 0, 0));
-        Touches((200, 300, -100, 0), (600, 300, 100, 0));
+        Do("touch");
+        Do("touch 300 300 500 300");
+        Do("touch 200 300 600 300");
         Assert.Equal(3, camera.GetComponent<Camera>().orthographicSize, 3);
         Assert.Equal(200, floor.position.z, 3);
-        Touches((400, 200, 0, -100), (400, 400, 0, 100));
+        Do("touch 400 200 400 400");
         Assert.Equal(90, camera.localRotation.eulerAngles.y, 1);
         Assert.Equal(360 - 90 * Mathf.PI / 2, floor.rotation.eulerAngles.z, 1);
+        Do("touch");
     }
 
     [Fact]
