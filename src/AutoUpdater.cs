@@ -51,6 +51,7 @@ public class AutoUpdater : MonoBehaviour
             if (task.IsFaulted)
             {
                 Debug.LogError(task.Exception.Message);
+                SceneManager.LoadScene("LogIn");
             }
             else if (task.Result.Exists)
             {
@@ -65,6 +66,10 @@ public class AutoUpdater : MonoBehaviour
                 {
                     SceneManager.LoadScene("LogIn");
                 }
+            }
+            else
+            {
+                SceneManager.LoadScene("LogIn");
             }
         }, TaskScheduler.FromCurrentSynchronizationContext());
     }
@@ -175,7 +180,11 @@ public class AutoUpdater : MonoBehaviour
             debugText.text = "Error: " + e.Message;
             result = false;
         }
-        SaveCurrentVersion(newestVersion);
+        //only an installed version counts as current, so a failed install is tried again
+        if (result)
+        {
+            SaveCurrentVersion(newestVersion);
+        }
         SceneManager.LoadScene("LogIn");
         return result;
     }
