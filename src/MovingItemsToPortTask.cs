@@ -39,12 +39,12 @@ public class MovingItemsToPortTask : Task
 
         if (newTask)
         {
-            // The empty check comes first so that int.Parse is never reached with empty text.
-            if (Main.tradingSystem.toPortAmount.text == "" || int.Parse(Main.tradingSystem.toPortAmount.text) <= 0)
+            // Empty text, or text that is no whole number, gets the same error.
+            if (!int.TryParse(Main.tradingSystem.toPortAmount.text, out int typedAmount) || typedAmount <= 0)
             {
                 Main.notification.SendNotification(NotificationController.NotificationType.Error,
                     "You must enter an amount > 0");
-                FinishedNextTileMode();
+                MoveTo(main.returnPoint.position.x, main.returnPoint.position.z, NextTileReturnedToOrigin);
                 return;
             }
         }
@@ -72,8 +72,9 @@ public class MovingItemsToPortTask : Task
                     amount = transportingAmount;
             }
 
-            CollectableItems itemType =
-                (CollectableItems)Main.tradingSystem.DropdownToCollectableItem(Main.tradingSystem.toPortItemType.value);
+            // A resumed task carries the saved load's item type.
+            CollectableItems itemType = newTask ?
+                (CollectableItems)Main.tradingSystem.DropdownToCollectableItem(Main.tradingSystem.toPortItemType.value) : (CollectableItems)GetPeople().itemType;
 
             // Stock is read from the Campfire inventory, the same one MoveToPort removes from.
             int maxItemAmount = InventoryData.GetItemCount(InventoryType.Campfire, itemType);
@@ -121,7 +122,7 @@ public class MovingItemsToPortTask : Task
         {
             Main.notification.SendNotification(NotificationController.NotificationType.Error,
                 "There are no storages in range to the port connected via a path");
-            FinishedNextTileMode();
+            MoveTo(main.returnPoint.position.x, main.returnPoint.position.z, NextTileReturnedToOrigin);
         }
 
     }

@@ -29,10 +29,10 @@ public class MovingItemsToStorageTask : Task
 		List<Vector2> productionTiles = main.GetProductionTiles(GetPeople().peoplexPos, GetPeople().peopleyPos, 3, Main.PathRecursionType.Storage);
 		if (newTask)
 		{
-			if (Main.tradingSystem.fromPortAmount.text == "" || int.Parse(Main.tradingSystem.fromPortAmount.text) <= 0)
+			if (!int.TryParse(Main.tradingSystem.fromPortAmount.text, out int typedAmount) || typedAmount <= 0)
 			{
 				Main.notification.SendNotification(NotificationController.NotificationType.Error, "You must enter an amount > 0");
-				FinishedNextTileMode();
+				MoveTo(main.returnPoint.position.x, main.returnPoint.position.z, NextTileReturnedToOrigin);
 				return;
 			}
 		}
@@ -42,15 +42,15 @@ public class MovingItemsToStorageTask : Task
 			pathToStorage = main.GetProductionTilesPath(storageTile, new Vector2(GetPeople().peoplexPos, GetPeople().peopleyPos));
 			pathToPort = main.ReverseStack(pathToStorage);
 			int amount;
-			// A new task takes the amount typed in the port panel; a resumed task only redoes the
-			// load the person was carrying, capped at two.
+			// A new task takes the amount and item typed in the port panel; a resumed task only
+			// redoes the load the person was carrying, capped at two.
 			if (newTask) amount = int.Parse(Main.tradingSystem.fromPortAmount.text);
 			else
 			{
 				amount = GetPeople().itemAmount;
 				if (amount > transportingAmount) amount = transportingAmount;
 			}
-			Inventory.CollectableItems itemType = (Inventory.CollectableItems)Main.tradingSystem.DropdownToCollectableItem(Main.tradingSystem.fromPortItemType.value);
+			Inventory.CollectableItems itemType = newTask ? (Inventory.CollectableItems)Main.tradingSystem.DropdownToCollectableItem(Main.tradingSystem.fromPortItemType.value) : (Inventory.CollectableItems)GetPeople().itemType;
 			int inPortAmount = InventoryData.GetItemCount(Inventory.InventoryType.Port, itemType);
 			// Stock is checked once up front against the whole amount, not per load.
 			if (amount > inPortAmount)
@@ -85,7 +85,7 @@ public class MovingItemsToStorageTask : Task
 		else
 		{
 			Main.notification.SendNotification(NotificationController.NotificationType.Error, "There are no storages in range to the port connected via a path");
-			FinishedNextTileMode();
+			MoveTo(main.returnPoint.position.x, main.returnPoint.position.z, NextTileReturnedToOrigin);
 		}
 	}
 

@@ -47,10 +47,10 @@ public class ThrowItemsAway : MonoBehaviour
 
 	public void ThrowItemAwayButtonCall()
 	{
-		// Empty text is checked before parsing; non-numeric text still makes int.Parse throw.
+		// Empty text gets a note; text that is no whole number counts as no amount > 0.
 		if (itemAmount.text != "")
 		{
-			if (int.Parse(itemAmount.text) > 0)
+			if (int.TryParse(itemAmount.text, out int amount) && amount > 0)
 			{
 				// Items are only removed once the player confirms in Accepted.
 				AgreementScreen.ShowAgreementScreen("There is now way to get these items back", Accepted, Declined);

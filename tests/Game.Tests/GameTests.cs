@@ -179,11 +179,17 @@ public class GameTests
         Trade("From", "2");
         Wait(300);
         Assert.Equal((4, 1), (Count(CollectableItems.Berries), Count(CollectableItems.Berries, InventoryType.Port)));
+        Game(new[] { "HPSG", "HGGG" }, "\"berries\":5,\"sticks\":5", before: () => UserDb.Child("peopleInfo/person1").SetRawJsonValueAsync(
+            JsonUtility.ToJson(new People(true, false, 0, 0, 10, 0, 0, 0, 0, 1, 2, 0, (int)CollectableItems.Berries, 2, "Mia", false))));
+        Wait(200);
+        Assert.Equal((3, 2), (Count(CollectableItems.Berries), Count(CollectableItems.Berries, InventoryType.Port)));
     }
 
     [Theory]
     [InlineData(0, "To", "", "You must enter an amount > 0")]
     [InlineData(0, "From", "0", "You must enter an amount > 0")]
+    [InlineData(0, "To", "x", "You must enter an amount > 0")]
+    [InlineData(0, "From", "99999999999", "You must enter an amount > 0")]
     [InlineData(0, "To", "9", "the ordered amount of Berries isn't in stock")]
     [InlineData(0, "From", "1", "the ordered amount of Berries isn't in stock")]
     [InlineData(1, "To", "1", "There are no storages in range to the port connected via a path")]
