@@ -346,6 +346,7 @@ public class Inventory : MonoBehaviour
                     // follow the enum order.
                     fillSlot.IconImage.sprite = main.GatheringImages[(int)fillSlot.ItemType];
                     fillSlot.CountText.text = fillSlot.ItemCount.ToString();
+                    fillSlot.IconImage.color = new Color32(0xff, 0xff, 0xff, 0xff);
                 }
                 else
                 {
@@ -353,7 +354,7 @@ public class Inventory : MonoBehaviour
                     fillSlot.CountText.text = "";
                     fillSlot.ItemCount = 0;
                     // The emptied slot is made fully transparent, and alpha is set back to opaque
-                    // only when a slot is claimed below.
+                    // when its item or another one fills it again.
                     fillSlot.IconImage.color = new Color32(0xff, 0xff, 0xff, 0x00);
                 }
 
