@@ -26,6 +26,11 @@ public class LODcontroller : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        lodList.Remove(this); // a destroyed tile takes no more distances
+    }
+
     /// <summary>
     /// Heights are fractions of screen height. For example, a four-level tile shows full detail
     /// above 15%, shows its last level from 5% down to 1%, and is culled below 1%. Other level

@@ -129,7 +129,7 @@ namespace UnityEngine
             foreach (Transform child in root.transform) Wake(child.gameObject);
         }
 
-        private static void Call(MonoBehaviour b, string method)
+        internal static void Call(MonoBehaviour b, string method)
         {
             MethodInfo m = null;
             for (Type t = b.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)

@@ -105,7 +105,11 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (Transform child in go.transform.children.ToList()) Destroy(child.gameObject);
-                foreach (Component c in go.components) c.destroyed = true;
+                foreach (Component c in go.components)
+                {
+                    if (c is MonoBehaviour b && b.awoken && !b.destroyed) Engine.Call(b, "OnDestroy");
+                    c.destroyed = true;
+                }
                 go.transform.SetParent(null);
                 GameObject.all.Remove(go);
                 Engine.StopCoroutines(go);

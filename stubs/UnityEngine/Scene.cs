@@ -152,6 +152,11 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class LODGroup : Component
     {
         public LOD[] lods = new LOD[0];
@@ -159,7 +164,11 @@ namespace UnityEngine
 
         public int lodCount { get { return lods.Length; } }
 
-        public LOD[] GetLODs() { return (LOD[])lods.Clone(); }
+        public LOD[] GetLODs()
+        {
+            if (destroyed) throw new MissingReferenceException("The LODGroup has been destroyed but you are still trying to access it.");
+            return (LOD[])lods.Clone();
+        }
 
         public void SetLODs(LOD[] newLods) { lods = (LOD[])newLods.Clone(); }
 
