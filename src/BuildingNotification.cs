@@ -113,6 +113,10 @@ public class BuildingNotification : MonoBehaviour
                     buildingResourcesArray[i].GetComponentInChildren<Text>().color = Color.red;
                     buildable = false;
                 }
+                else
+                {
+                    buildingResourcesArray[i].GetComponentInChildren<Text>().color = Color.black;
+                }
 
                 necessaryResources.Add(new BuildingResource((CollectableItems)i, currentResource * currentQuantity));
             }
