@@ -33,6 +33,10 @@ public class SceneTests
         Versions("1.0", "1.0");
         Scene("Updater");
         Assert.Equal("LogIn", SceneManager.GetActiveScene().name);
+        Versions("1.0", "1.0");
+        Db.Child("currentVersion").SetValueAsync(null);
+        Scene("Updater");
+        Assert.Equal("LogIn", SceneManager.GetActiveScene().name);
     }
 
     // Serves the package slowly from this machine, or answers 404.
@@ -89,7 +93,7 @@ public class SceneTests
         Assert.Equal(3000, new FileInfo(Path.Combine(Assets, "data", "1.1_0202.apk")).Length);
         Assert.InRange(moved, 1, 2999);
         Assert.StartsWith("Error: Java classes are only available on Android", debug.text);
-        Assert.Contains("\"Version\":\"1.1\"", File.ReadAllText(Path.Combine(Assets, "CurrentVersion.json")));
+        Assert.Contains("\"Version\":\"1.0\"", File.ReadAllText(Path.Combine(Assets, "CurrentVersion.json")));
     }
 
     [Fact]
@@ -175,6 +179,9 @@ public class SceneTests
         Do("type ThrowAmount 0");
         Do("press ThrowButton");
         Assert.Equal("Your must enter an amount > 0.", Note);
+        Do("type ThrowAmount x");
+        Do("press ThrowButton");
+        Assert.Equal("Your must enter an amount > 0.", Note);
         Do("type ThrowAmount 2");
         Do("press ThrowButton");
         Assert.Equal("There is now way to get these items back", Text("AgreementText"));
@@ -186,6 +193,11 @@ public class SceneTests
         Assert.Equal(3, Count(Inventory.CollectableItems.Sticks));
         Assert.Equal(3, (int)Saved("mainData/sticks"));
         Assert.Equal("You removed 2 Sticks from the Campfire inventory.", Note);
+        Do("type ThrowAmount 3");
+        Do("press ThrowButton");
+        Do("press Accept");
+        Manager.AddItemToInventory(Inventory.InventoryType.Campfire, Inventory.CollectableItems.Sticks, 1);
+        Assert.Equal(1, GameObject.Find("CampfireInventoryIcon0").GetComponent<Image>().color.a);
     }
 
     [Fact]
@@ -244,7 +256,8 @@ public class SceneTests
         LODGroup lods = Tile(0, 0).GetComponentInChildren<LODGroup>();
         Assert.Equal(new[] { 0.05f, 0.01f }, lods.GetLODs().Select(l => l.screenRelativeTransitionHeight));
         Assert.Equal(-1, lods.forcedLevel);
-        Game(new[] { "GG" }, before: () => Db.Child("lodDistances").SetRawJsonValueAsync("[0.3,0.1,0,0,0,0,0,0,0]"));
+        Db.Child("lodDistances").SetRawJsonValueAsync("[0.3,0.1,0,0,0,0,0,0,0]");
+        Scene("Main");
         Assert.Equal(new[] { 0.3f, 0.1f }, Tile(0, 0).GetComponentInChildren<LODGroup>().GetLODs().Select(l => l.screenRelativeTransitionHeight));
     }
 
