@@ -55,7 +55,7 @@ public class TouchCamera : MonoBehaviour
 			transform.position += transform.TransformDirection((Vector3)((oldTouchPositions[0] + oldTouchPositions[1] 
 			                                                              - new Vector2(GetComponent<Camera>().pixelWidth, GetComponent<Camera>().pixelHeight)) * GetComponent<Camera>().orthographicSize / GetComponent<Camera>().pixelHeight));
 			
-			transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y)/oldTouchDistance/newTouchDistance, -1, 1)) / 0.0174532924F));
+			transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y)/oldTouchDistance/newTouchDistance, -1, 1)) / Mathf.Deg2Rad));
 
 			GetComponent<Camera>().orthographicSize *= oldTouchDistance / newTouchDistance;
 
