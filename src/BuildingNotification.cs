@@ -31,15 +31,15 @@ public class BuildingNotification : MonoBehaviour
         {
             switch (i)
             {
-                case 0:
+                case (int)CollectableItems.Nothing:
                     continue;
-                case 3:
+                case (int)CollectableItems.Ignore:
                     continue;
-                case 8:
+                case (int)CollectableItems.StorageIgnore:
                     continue;
             }
 
-            if (i != 9 && i != 10 && i != 11)
+            if (i != (int)CollectableItems.ConstructingIgnore && i != (int)CollectableItems.ItemsToPortIgnore && i != (int)CollectableItems.ItemsFromPortIgnore)
             {
                 GameObject cost = Instantiate(buildingResourcePrefab, buildingResourceContainer.transform);
                 buildingResourcesArray[i] = cost;
@@ -80,7 +80,7 @@ public class BuildingNotification : MonoBehaviour
         currentQuantity = 0;
         foreach (DictionaryEntry item in MouseManager.selectedTiles)
         {
-            if ((int)((SelectedTile)item.Value).selectionType == 0)
+            if (((SelectedTile)item.Value).selectionType == SelectedTile.SelectionType.standartSelection)
             {
                 currentQuantity++;
             }

@@ -25,21 +25,20 @@ public class ThrowItemsAway : MonoBehaviour
 		sideMenu = GameObject.Find("SideBar").GetComponent<SideMenu>();
 		itemSelection.ClearOptions();
 		int itemTypeAmount = System.Enum.GetNames(typeof(Inventory.CollectableItems)).Length;
-		// Starts at 1, skipping enum value 0; values 3, 8, 9, 10 and 11 are also left out of the
-		// dropdown.
+		// Starts at 1, skipping Nothing; the marker kinds are also left out of the dropdown.
 		for (int i = 1; i < itemTypeAmount; i++)
 		{
 			switch (i)
 			{
-				case 3:
+				case (int)Inventory.CollectableItems.Ignore:
 					continue;
-				case 8:
+				case (int)Inventory.CollectableItems.StorageIgnore:
 					continue;
 				default:
 					//do nothing
 					break;
 			}
-			if (i != 9 && i != 10 && i != 11) itemSelection.options.Add(new Dropdown.OptionData() { text = ((Inventory.CollectableItems)i).ToString() });
+			if (i != (int)Inventory.CollectableItems.ConstructingIgnore && i != (int)Inventory.CollectableItems.ItemsToPortIgnore && i != (int)Inventory.CollectableItems.ItemsFromPortIgnore) itemSelection.options.Add(new Dropdown.OptionData() { text = ((Inventory.CollectableItems)i).ToString() });
 		}
 		// Sets only the caption; the selected index keeps its own value.
 		itemSelection.captionText.text = "Sticks";
