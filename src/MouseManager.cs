@@ -61,7 +61,6 @@ public class MouseManager : MonoBehaviour
 
             RaycastHit hit;
             Ray ray = myCam.ScreenPointToRay(Input.mousePosition);
-            Vector3 screenUnits = Input.mousePosition;
 
             // Raycast von Mausposition
             if (Physics.Raycast(ray, out hit))
@@ -104,7 +103,6 @@ public class MouseManager : MonoBehaviour
                         Main.sideMenu.SetIconInformation();
 
                         Tile myTile = Main.GetDataFromFile(Convert.ToInt32(xPosOriginal), Convert.ToInt32(yPosOriginal));
-                        Tile aktuellerBildtyp = Main.GetDataFromFile(Convert.ToInt32(xPosOriginal), Convert.ToInt32(yPosOriginal)); //get type of building
 
                         // tileType has to be set before SelectObject, which picks its highlight
                         // behaviour from this field instead of from the Tile argument.
@@ -172,11 +170,11 @@ public class MouseManager : MonoBehaviour
                         SelectedTile givenTile = (SelectedTile)tile.Value;
                         if (givenTile.selectionType == SelectedTile.SelectionType.treeLumberjackSelection)
                         {
-                            removeList.Add((SelectedTile)tile.Value);
+                            removeList.Add(givenTile);
                         }
                         else if (givenTile.selectionType == SelectedTile.SelectionType.productionTileSelection)
                         {
-                            removeList.Add((SelectedTile)tile.Value);
+                            removeList.Add(givenTile);
                         }
                     }
 
@@ -361,7 +359,7 @@ public class MouseManager : MonoBehaviour
     /// <param name="yPos"></param>
     public void UpdateGeneralInformation(int xPos, int yPos)
     {
-        Tile myTile = Main.GetDataFromFile(Convert.ToInt32(xPos), Convert.ToInt32(yPos));
+        Tile myTile = Main.GetDataFromFile(xPos, yPos);
         tileType = myTile.tileType;
 
         //Set tile details in info panel
