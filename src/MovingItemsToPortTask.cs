@@ -129,8 +129,8 @@ public class MovingItemsToPortTask : Task
 
     private void NextTileStart()
     {
-        // This is the same as newTask || visitedTiles < 1. Otherwise the worker goes home.
-        if ((!newTask && visitedTiles >= 1) == false || newTask)
+        // A resumed task makes one round trip, then the worker goes home.
+        if (newTask || (!newTask && visitedTiles < 1))
         {
             if (productionTileDetails.Count > 0)
             {
