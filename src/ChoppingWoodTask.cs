@@ -126,8 +126,8 @@ public class ChoppingWoodTask : Task
             //occupying the new tile
             main.occupiedTiles.Add(newXPos + "|" + newYPos);
             // itemType and itemAmount are reset to 0 for this job.
-            People temp = new People(GetPeople().working, GetPeople().startedWorking, GetPeople().peoplexPos, GetPeople().peopleyPos, GetPeople().taskNumber, tileData.tileType, GetPeople().rotation, newTileBuild, newInfo, GetPeople().personId, newXPos, newYPos, 0, 0, GetPeople().name, GetPeople().male);
-            SetPeople(temp);
+            People newPeople = new People(GetPeople().working, GetPeople().startedWorking, GetPeople().peoplexPos, GetPeople().peopleyPos, GetPeople().taskNumber, tileData.tileType, GetPeople().rotation, newTileBuild, newInfo, GetPeople().personId, newXPos, newYPos, 0, 0, GetPeople().name, GetPeople().male);
+            SetPeople(newPeople);
         }
         else
         {
@@ -188,11 +188,11 @@ public class ChoppingWoodTask : Task
         Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("taskNumber").SetValueAsync(0);
 
 
-        People firstTemp = GetPeople();
-        People temp = new People(false, false, firstTemp.peoplexPos, firstTemp.peopleyPos, 0, firstTemp.newTileType, firstTemp.rotation, firstTemp.newTileBuild, firstTemp.info, firstTemp.personId, firstTemp.nextTilexPos, firstTemp.nextTileyPos, firstTemp.itemType, firstTemp.itemAmount, firstTemp.name, firstTemp.male);
-        SetPeople(temp);
+        People oldPeople = GetPeople();
+        People newPeople = new People(false, false, oldPeople.peoplexPos, oldPeople.peopleyPos, 0, oldPeople.newTileType, oldPeople.rotation, oldPeople.newTileBuild, oldPeople.info, oldPeople.personId, oldPeople.nextTilexPos, oldPeople.nextTileyPos, oldPeople.itemType, oldPeople.itemAmount, oldPeople.name, oldPeople.male);
+        SetPeople(newPeople);
         main.busyPeople--;
-        main.occupiedTiles.Remove(firstTemp.peoplexPos + "|" + firstTemp.peopleyPos);
+        main.occupiedTiles.Remove(oldPeople.peoplexPos + "|" + oldPeople.peopleyPos);
     }
 
 

@@ -121,11 +121,11 @@ public class FillingTheStorageTask : Task
 
                 //occupying the tile
                 main.occupiedTiles.Add(nextTileCoords.x + "|" + nextTileCoords.y);
-                People firstTemp = GetPeople();
+                People oldPeople = GetPeople();
                 // Coordinates are cast to int for the local record, while the writes above send
                 // the float values.
-                People temp = new People(firstTemp.working, firstTemp.startedWorking, firstTemp.peoplexPos, firstTemp.peopleyPos, firstTemp.taskNumber, firstTemp.newTileType, firstTemp.rotation, firstTemp.newTileBuild, firstTemp.info, firstTemp.personId, (int)nextTileCoords.x, (int)nextTileCoords.y, (int)detail.itemType, detail.itemAmount, firstTemp.name, firstTemp.male);
-                SetPeople(temp);
+                People newPeople = new People(oldPeople.working, oldPeople.startedWorking, oldPeople.peoplexPos, oldPeople.peopleyPos, oldPeople.taskNumber, oldPeople.newTileType, oldPeople.rotation, oldPeople.newTileBuild, oldPeople.info, oldPeople.personId, (int)nextTileCoords.x, (int)nextTileCoords.y, (int)detail.itemType, detail.itemAmount, oldPeople.name, oldPeople.male);
+                SetPeople(newPeople);
             }
 
             //no production tile in range
@@ -182,11 +182,11 @@ public class FillingTheStorageTask : Task
         Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("taskNumber").SetValueAsync(0);
 
 
-        People firstTemp = GetPeople();
-        People temp = new People(false, false, firstTemp.peoplexPos, firstTemp.peopleyPos, 0, firstTemp.newTileType, firstTemp.rotation, firstTemp.newTileBuild, firstTemp.info, firstTemp.personId, firstTemp.nextTilexPos, firstTemp.nextTileyPos, firstTemp.itemType, firstTemp.itemAmount, firstTemp.name, firstTemp.male);
-        SetPeople(temp);
+        People oldPeople = GetPeople();
+        People newPeople = new People(false, false, oldPeople.peoplexPos, oldPeople.peopleyPos, 0, oldPeople.newTileType, oldPeople.rotation, oldPeople.newTileBuild, oldPeople.info, oldPeople.personId, oldPeople.nextTilexPos, oldPeople.nextTileyPos, oldPeople.itemType, oldPeople.itemAmount, oldPeople.name, oldPeople.male);
+        SetPeople(newPeople);
         main.busyPeople--;
         // Undoes the busy count and tile occupation from StartSetUp.
-        main.occupiedTiles.Remove(firstTemp.peoplexPos + "|" + firstTemp.peopleyPos);
+        main.occupiedTiles.Remove(oldPeople.peoplexPos + "|" + oldPeople.peopleyPos);
     }
 }

@@ -71,12 +71,12 @@ public class MovingItemsToStorageTask : Task
 				if (amount % transportingAmount != 0) productionTileDetails.Add(new ProductionTile.ProductionTileDetail(storageTile, itemType, amount % transportingAmount));
 				Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTilexPos").SetValueAsync(storageTile.x);
 				Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTileyPos").SetValueAsync(storageTile.y);
-				People people1 = GetPeople();
+				People oldPeople = GetPeople();
 				// People is rebuilt rather than mutated; the storage tile is saved with item type
 				// and amount reset to 0.
-				People people2 = new People(people1.working, people1.startedWorking, people1.peoplexPos, people1.peopleyPos, people1.taskNumber, people1.newTileType, people1.rotation, people1.newTileBuild, people1.info, people1.personId,
-												(int)storageTile.x, (int)storageTile.y, 0, 0, people1.name, people1.male);
-				SetPeople(people2);
+				People newPeople = new People(oldPeople.working, oldPeople.startedWorking, oldPeople.peoplexPos, oldPeople.peopleyPos, oldPeople.taskNumber, oldPeople.newTileType, oldPeople.rotation, oldPeople.newTileBuild, oldPeople.info, oldPeople.personId,
+												(int)storageTile.x, (int)storageTile.y, 0, 0, oldPeople.name, oldPeople.male);
+				SetPeople(newPeople);
 				// The storage tile is marked occupied as "x|y" and freed in FinishedNextTileMode
 				// with the same key format.
 				main.occupiedTiles.Add(storageTile.x + "|" + storageTile.y);
@@ -105,10 +105,10 @@ public class MovingItemsToStorageTask : Task
 				StartWorkingOnTile();
 				Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("itemType").SetValueAsync((int)productionTileDetail.itemType);
 				Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("itemAmount").SetValueAsync(productionTileDetail.itemAmount);
-				People people1 = GetPeople();
-				People people2 = new People(people1.working, people1.startedWorking, people1.peoplexPos, people1.peopleyPos, people1.taskNumber, people1.newTileType, people1.rotation, people1.newTileBuild, people1.info, people1.personId,
-												(int)storageTile.x, (int)storageTile.y, (int)productionTileDetail.itemType, productionTileDetail.itemAmount,   people1.name, people1.male);
-				SetPeople(people2);
+				People oldPeople = GetPeople();
+				People newPeople = new People(oldPeople.working, oldPeople.startedWorking, oldPeople.peoplexPos, oldPeople.peopleyPos, oldPeople.taskNumber, oldPeople.newTileType, oldPeople.rotation, oldPeople.newTileBuild, oldPeople.info, oldPeople.personId,
+												(int)storageTile.x, (int)storageTile.y, (int)productionTileDetail.itemType, productionTileDetail.itemAmount,   oldPeople.name, oldPeople.male);
+				SetPeople(newPeople);
 			}
 			else
 			{
@@ -166,13 +166,13 @@ public class MovingItemsToStorageTask : Task
 		GetTaskViewer().gameObject.SetActive(false);
 		Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("working").SetValueAsync(false);
 		Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("taskNumber").SetValueAsync(0);
-		People people1 = GetPeople();
-		People people2 = new People(false, false, people1.peoplexPos, people1.peopleyPos, 0, people1.newTileType, people1.rotation, people1.newTileBuild, people1.info, people1.personId,
-										people1.nextTilexPos, people1.nextTileyPos, people1.itemType, people1.itemAmount, people1.name, people1.male);
-		SetPeople(people2);
+		People oldPeople = GetPeople();
+		People newPeople = new People(false, false, oldPeople.peoplexPos, oldPeople.peopleyPos, 0, oldPeople.newTileType, oldPeople.rotation, oldPeople.newTileBuild, oldPeople.info, oldPeople.personId,
+										oldPeople.nextTilexPos, oldPeople.nextTileyPos, oldPeople.itemType, oldPeople.itemAmount, oldPeople.name, oldPeople.male);
+		SetPeople(newPeople);
 		// Every finish path ends here, so the busy count drops once per task.
 		main.busyPeople--;
-		main.occupiedTiles.Remove(people1.peoplexPos + "|" + people1.peopleyPos);
+		main.occupiedTiles.Remove(oldPeople.peoplexPos + "|" + oldPeople.peopleyPos);
 		Main.tradingSystem.EnablePortTasks();
 	}
 }

@@ -123,10 +123,10 @@ public abstract class Task
         main.occupiedTiles.Add(people.peoplexPos + "|" + people.peopleyPos);
 
         //setting the person so the task be saved after pausing
-        People temp = new People(true, people.startedWorking, people.peoplexPos, people.peopleyPos, people.taskNumber, people.newTileType, people.rotation, people.newTileBuild, people.info, people.personId, people.nextTilexPos, people.nextTileyPos, people.itemType, people.itemAmount, people.name, people.male);
-        string personInformation = JsonUtility.ToJson(temp);
+        People newPeople = new People(true, people.startedWorking, people.peoplexPos, people.peopleyPos, people.taskNumber, people.newTileType, people.rotation, people.newTileBuild, people.info, people.personId, people.nextTilexPos, people.nextTileyPos, people.itemType, people.itemAmount, people.name, people.male);
+        string personInformation = JsonUtility.ToJson(newPeople);
         Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + people.personId).SetRawJsonValueAsync(personInformation);
-        SetPeople(temp);
+        SetPeople(newPeople);
 
 
         //showing the ui and moving the person to the campfire
@@ -169,8 +169,8 @@ public abstract class Task
             taskViewer.StartTimer(finishedWorkingFunction);
 
             //setting working to true
-            People temp = new People(true, true, people.peoplexPos, people.peopleyPos, people.taskNumber, people.newTileType, people.rotation, people.newTileBuild, people.info, people.personId, people.nextTilexPos, people.nextTileyPos, people.itemType, people.itemAmount, people.name, people.male);
-            SetPeople(temp);
+            People newPeople = new People(true, true, people.peoplexPos, people.peopleyPos, people.taskNumber, people.newTileType, people.rotation, people.newTileBuild, people.info, people.personId, people.nextTilexPos, people.nextTileyPos, people.itemType, people.itemAmount, people.name, people.male);
+            SetPeople(newPeople);
             // Only startedWorking is written here; the rest of the record was written in
             // StartSetUp.
             Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + people.personId).Child("startedWorking").SetValueAsync(true);
@@ -203,8 +203,8 @@ public abstract class Task
         Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("taskNumber").SetValueAsync(0);
 
 
-        People temp = new People(false, false, people.peoplexPos, people.peopleyPos, 0, people.newTileType, people.rotation, people.newTileBuild, people.info, people.personId, people.nextTilexPos, people.nextTileyPos, people.itemType, people.itemAmount, people.name, people.male);
-        SetPeople(temp);
+        People newPeople = new People(false, false, people.peoplexPos, people.peopleyPos, 0, people.newTileType, people.rotation, people.newTileBuild, people.info, people.personId, people.nextTilexPos, people.nextTileyPos, people.itemType, people.itemAmount, people.name, people.male);
+        SetPeople(newPeople);
         // Undoes the busy count and the tile occupation added in StartSetUp.
         main.busyPeople--;
         main.occupiedTiles.Remove(people.peoplexPos + "|" + people.peopleyPos);
