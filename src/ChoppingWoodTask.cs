@@ -46,9 +46,9 @@ public class ChoppingWoodTask : Task
                 int xPos = System.Convert.ToInt32(tileCollider.name.Substring(tileCollider.name.IndexOf("_") + 1, tileCollider.name.IndexOf("|") - tileCollider.name.IndexOf("_") - 1));
                 int yPos = System.Convert.ToInt32(tileCollider.name.Substring(tileCollider.name.IndexOf("|") + 1, tileCollider.name.Length - tileCollider.name.IndexOf("|") - 1));
                 Tile data = Main.GetDataFromFile(xPos, yPos);
-                if (data.tileType == 10 || data.tileType == 18)
+                if (data.tileType == (int)TileType.RecyclingMaterial || data.tileType == (int)TileType.Tree)
                 {
-                    // Only unbuilt tiles of type 10 or 18 that no other person holds are
+                    // Only unbuilt recycling material and tree tiles that no other person holds are
                     // candidates.
                     if (data.buildType == 0 && !main.occupiedTiles.Contains(xPos + "|" + yPos))
                     {
@@ -86,14 +86,14 @@ public class ChoppingWoodTask : Task
             tile.transform.GetChild(0).gameObject.SetActive(true);
             MoveTo(newXPos, newYPos, StartWorkingOnNextTile);
             // Must come after MoveTo, which sets the text to "walking".
-            GetTaskViewer().GetComponent<WorkingTimeViewer>().taskName.text = "searching for a tree";
+            GetTaskViewer().taskName.text = "searching for a tree";
 
             tileData = Main.GetDataFromFile(newXPos, newYPos);
             int newTileType = tileData.tileType;
             int newTileBuild = 1;
             int newInfo = tileData.info;
             //changing the trees info tileInfo xmallTree,mallTree, bigTree, grownbigTree=2 -> stumpSmallTree, stumpMallTree, stumpBigTree, stumpGrownbigTree=0, check tree which could be in the way for info=3,tileBuild=3
-            if (newTileType == 18)
+            if (newTileType == (int)TileType.Tree)
             {
                 switch (tileData.info)
                 {

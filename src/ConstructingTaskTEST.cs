@@ -13,22 +13,22 @@ public class ConstructingTaskTEST : Task
 		// takes longer on land.
 		switch (people.newTileType)
 		{
-			case 9:
+			case (int)Main.TileType.Lumberjack:
 				constructionType = ConstructionType.Land;
 				if (people.newTileBuild == 0) taskTime = 150;
 				else taskTime = 300;
 				break;
-			case 12:
+			case (int)Main.TileType.ProductionTile:
 				constructionType = ConstructionType.Land;
 				if (people.newTileBuild == 0) taskTime = 240;
 				else taskTime = 360;
 				break;
-			case 15:
+			case (int)Main.TileType.SleepingPlace:
 				constructionType = ConstructionType.Land;
 				if (people.newTileBuild == 0) taskTime = 240;
 				else taskTime = 420;
 				break;
-			case 19:
+			case (int)Main.TileType.Port:
 				constructionType = ConstructionType.Water;
 				taskTime = 420;
 				break;
@@ -49,10 +49,10 @@ public class ConstructingTaskTEST : Task
 	private void StartWorking()
 	{
 		Tile tileData = Main.GetDataFromFile(GetPeople().peoplexPos, GetPeople().peopleyPos);
-		// The tile becomes type 16 with the matching build type only if not already so, keeping an
-		// existing site's rotation and info.
-		if (tileData.tileType != 16 || tileData.buildType != (int)constructionType) main.FastSwapping(GetPeople().peoplexPos, GetPeople().peopleyPos, 16, (int)constructionType,
-																									  Random.Range(0, 4), Random.Range(0, Main.infoDataList[16].Count));
+		// The tile becomes a construction site with the matching build type only if not already so,
+		// keeping an existing site's rotation and info.
+		if (tileData.tileType != (int)Main.TileType.ConstructionSite || tileData.buildType != (int)constructionType) main.FastSwapping(GetPeople().peoplexPos, GetPeople().peopleyPos, (int)Main.TileType.ConstructionSite, (int)constructionType,
+																									  Random.Range(0, 4), Random.Range(0, Main.infoDataList[(int)Main.TileType.ConstructionSite].Count));
 		StartTimer(taskTime, "constructing", FinishedWorking);
 	}
 
