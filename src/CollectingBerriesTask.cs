@@ -3,7 +3,7 @@ using UnityEngine;
 public class CollectingBerriesTask : CollectingTask
 {
     /// <summary>
-    /// Task number 2, 45 duration units, yields berries with final argument 3.
+    /// Task number 2, 45 duration units, yields 3 berries.
     /// </summary>
     public CollectingBerriesTask(Main.Player player, People people) : base(player, people, 2, 45, "collecting berries", Inventory.CollectableItems.Berries, 3)
     {
