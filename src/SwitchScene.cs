@@ -129,18 +129,17 @@ public class SwitchScene : MonoBehaviour
     /// </summary>
     private AutoUpdater.NewestVersion GetCurrentVersion()
     {
-        string json = "";
+        string path = "";
 
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            json = Application.persistentDataPath + "/CurrentVersion.json";
+            path = Application.persistentDataPath + "/CurrentVersion.json";
         }
         else {
-            json = Application.streamingAssetsPath + "/CurrentVersion.json";
+            path = Application.streamingAssetsPath + "/CurrentVersion.json";
         }
 
-        var newestVersion = Newtonsoft.Json.JsonConvert.DeserializeObject<AutoUpdater.NewestVersion>(File.ReadAllText(json));
-        return newestVersion;
+        return Newtonsoft.Json.JsonConvert.DeserializeObject<AutoUpdater.NewestVersion>(File.ReadAllText(path));
     }
 
     /// <summary>
