@@ -116,7 +116,7 @@ public class FillingTheStorageTask : Task
                 Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("nextTileyPos").SetValueAsync(nextTileCoords.y);
 
                 //setting the produciton tile information
-                Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("itemType").SetValueAsync(((int)detail.itemType));
+                Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("itemType").SetValueAsync((int)detail.itemType);
                 Main.reference.Child("users").Child(User.UserId).Child("peopleInfo").Child("person" + GetPeople().personId).Child("itemAmount").SetValueAsync(detail.itemAmount);
 
                 //occupying the tile

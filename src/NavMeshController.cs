@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -36,7 +37,7 @@ public class NavMeshController : MonoBehaviour
 
     public bool reachedDestination = true;
 
-    private System.Collections.Generic.Stack<Vector2> wayPoints;
+    private Stack<Vector2> wayPoints;
 
     void Start()
     {
@@ -114,7 +115,7 @@ public class NavMeshController : MonoBehaviour
     {
         // A single target is sent as a waypoint stack with one entry, so both ways of moving share
         // the same arrival handling.
-        System.Collections.Generic.Stack<Vector2> points = new System.Collections.Generic.Stack<Vector2>();
+        Stack<Vector2> points = new Stack<Vector2>();
         points.Push(new Vector2(posX, posY));
         MoveNavMeshAgentWayPoints(points, nextFunction);
     }
@@ -125,7 +126,7 @@ public class NavMeshController : MonoBehaviour
     /// </summary>
     /// <param name="wayPoints"></param>
     /// <param name="nextFunction"></param>
-    public void MoveNavMeshAgentWayPoints(System.Collections.Generic.Stack<Vector2> wayPoints, System.Action nextFunction)
+    public void MoveNavMeshAgentWayPoints(Stack<Vector2> wayPoints, System.Action nextFunction)
     {
         this.nextFunction = nextFunction;
 
@@ -136,7 +137,7 @@ public class NavMeshController : MonoBehaviour
         reachedDestination = false;
         // Creating a Stack from a Stack reverses the order, so copying twice keeps the original
         // order. Using a copy means the caller's stack is never popped.
-        this.wayPoints = new System.Collections.Generic.Stack<Vector2>(new System.Collections.Generic.Stack<Vector2>(wayPoints));
+        this.wayPoints = new Stack<Vector2>(new Stack<Vector2>(wayPoints));
     }
 
     private void ReachedFinalDestination()
